@@ -52,9 +52,11 @@ namespace DalviTra
         private void LottieShapeView_Loaded(object sender, RoutedEventArgs e)
         {
             // Reset before rebuilding so a play request queued for the old browser cannot run
-            // against the new one.
+            // against the new one. The new page loads the file without the loop mode, so the next
+            // play loads it again with its own.
             ifBroswerLoaded = false;
             PlayAnimationAfterLoaded = null;
+            loop = string.Empty;
             GetBrowser(() =>
             {
                 if (complateCallBack != null)
