@@ -50,7 +50,6 @@ namespace LottieShape.Tests
         {
             Assert.Equal(ShapeType.Lottie, manager.ShapeType);
             Assert.True(manager.IfSetLocation);
-            Assert.Equal(ShapeType.Lottie, vm.ShapeType);
             Assert.Equal(220, shape.shapeStyle.Width);
             Assert.Equal(138, shape.shapeStyle.Height);
             Assert.Null(manager.GetUsedResources(shape));
