@@ -20,10 +20,11 @@ namespace Example
             var shape = ((IShapeDropCreate)manager).CreateDefaultShape(new ShapeButton());
             var vm = manager.CreateShapeVM();
             vm.Shape = shape;
+            Func<string> usedResources = () => string.Join(", ", manager.GetUsedResources(shape) ?? new List<string>());
             MessengerHelper.Register(manager, PrepareEvents.StopAnimation, msg => Console.WriteLine("StopAnimation: shape " + msg.data));
 
             Console.WriteLine("Shape " + shape.id + ": " + manager.ShapeType + " " + shape.shapeStyle.Width + " x " + shape.shapeStyle.Height);
-            Console.WriteLine("Used resources: " + string.Join(", ", manager.GetUsedResources(shape) ?? new List<string>()));
+            Console.WriteLine("Used resources: " + usedResources());
             Console.WriteLine("Presentation folder: " + FileManager.PresentationFolder);
 
             var rightMenu = (IShapeRightMenu)manager;
@@ -34,7 +35,7 @@ namespace Example
             }
 
             Console.WriteLine("Media: " + shape.media);
-            Console.WriteLine("Used resources: " + string.Join(", ", manager.GetUsedResources(shape) ?? new List<string>()));
+            Console.WriteLine("Used resources: " + usedResources());
             Console.WriteLine("AnimationFile: " + ((LottieShapeVM)vm).AnimationFile);
             Console.WriteLine("Undo actions: " + ShapesEditParams.PrepareEditorVM.Actions.Count);
         }

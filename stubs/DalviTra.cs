@@ -29,9 +29,9 @@ namespace DalviTra
             Messenger.Default.Register(recipient, token, action);
         }
 
-        public static void Send(PrepareEvents token, object data, object tag = null, Action<object> callBack = null)
+        public static void Send(PrepareEvents token, object data)
         {
-            Messenger.Default.Send(new MsgBase() { data = data, tag = tag, callBack = callBack }, token);
+            Messenger.Default.Send(new MsgBase() { data = data }, token);
         }
     }
 
