@@ -52,11 +52,9 @@ namespace DalviTra
         private void LottieShapeView_Loaded(object sender, RoutedEventArgs e)
         {
             // Reset before rebuilding so a play request queued for the old browser cannot run
-            // against the new one. The new page loads the file without the loop mode, so the next
-            // play loads it again with its own.
+            // against the new one.
             ifBroswerLoaded = false;
             PlayAnimationAfterLoaded = null;
-            loop = string.Empty;
             GetBrowser(() =>
             {
                 if (complateCallBack != null)
@@ -176,6 +174,9 @@ namespace DalviTra
                         {
                             ifBroswerLoaded = true;
                             browser.ExecuteJavaScriptAsync("Load(\"" + AnimationFile + "\")", "about:blank", 1);
+                            // The page now holds the file without the loop mode, so the next play
+                            // loads it again with its own.
+                            loop = string.Empty;
                             PlayAnimationAfterLoaded?.Invoke();
                             PlayAnimationAfterLoaded = null;
                             return;
