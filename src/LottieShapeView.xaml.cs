@@ -32,9 +32,9 @@ namespace DalviTra
         }
 
         private CefBrowser browser = null;
-        private bool ifBroswerLoaded = false;
+        private bool ifBrowserLoaded = false;
         private Action PlayAnimationAfterLoaded;
-        private Action<object> complateCallBack;
+        private Action<object> completeCallBack;
 
         private string playAction = string.Empty;
         private string webUrl = ("file://" + System.Windows.Forms.Application.StartupPath + "/Resource/web/lottieshape/index.html").Replace('\\', '/');
@@ -53,21 +53,21 @@ namespace DalviTra
         {
             // Reset before rebuilding so a play request queued for the old browser cannot run
             // against the new one.
-            ifBroswerLoaded = false;
+            ifBrowserLoaded = false;
             PlayAnimationAfterLoaded = null;
             GetBrowser(() =>
             {
-                if (complateCallBack != null)
+                if (completeCallBack != null)
                 {
-                    complateCallBack?.Invoke(null);
-                    complateCallBack = null;
+                    completeCallBack?.Invoke(null);
+                    completeCallBack = null;
                 }
             });
         }
 
         private void LottieShapeView_Unloaded(object sender, RoutedEventArgs e)
         {
-            ifBroswerLoaded = false;
+            ifBrowserLoaded = false;
             PlayAnimationAfterLoaded = null;
             if (browser != null)
             {
@@ -95,13 +95,13 @@ namespace DalviTra
                      {
                          // A callback still pending means an earlier play is running; it is
                          // stopped first and its callback dropped without being called.
-                         if (complateCallBack != null)
+                         if (completeCallBack != null)
                          {
                              browser.ExecuteJavaScriptAsync("StopPlay()", "about:blank", 1);
                              playAction = string.Empty;
                          }
 
-                         complateCallBack = msg.callBack;
+                         completeCallBack = msg.callBack;
 
                          // Reload only when the loop mode changes; the page already holds the file
                          // loaded at startup.
@@ -118,7 +118,7 @@ namespace DalviTra
                      };
                      // If the page has not reported loaded yet, the action waits and the loaded
                      // handler runs it.
-                     if (ifBroswerLoaded)
+                     if (ifBrowserLoaded)
                      {
                          PlayAnimationAfterLoaded?.Invoke();
                          PlayAnimationAfterLoaded = null;
@@ -138,7 +138,7 @@ namespace DalviTra
                     if (ShapeId == (int)(msg.data as object[])[0] && browser != null && playAction == (msg.data as object[])[1].ToString())
                     {
                         browser.ExecuteJavaScriptAsync("StopPlay()", "about:blank", 1);
-                        complateCallBack = null;
+                        completeCallBack = null;
                     }
                 }
                 else
@@ -146,7 +146,7 @@ namespace DalviTra
                     if (ShapeId == (int)msg.data && browser != null)
                     {
                         browser.ExecuteJavaScriptAsync("StopPlay()", "about:blank", 1);
-                        complateCallBack = null;
+                        completeCallBack = null;
                     }
                 }
             }));
@@ -154,7 +154,7 @@ namespace DalviTra
 
         public void GetBrowser(Action finished = null)
         {
-            ifBroswerLoaded = false;
+            ifBrowserLoaded = false;
             if (this.IsLoaded)
             {
                 // Creation is skipped until the control is loaded; the Loaded handler calls this
@@ -172,7 +172,7 @@ namespace DalviTra
                         // With no file, loaded is not marked and queued play actions stay pending.
                         if (!string.IsNullOrEmpty(AnimationFile))
                         {
-                            ifBroswerLoaded = true;
+                            ifBrowserLoaded = true;
                             browser.ExecuteJavaScriptAsync("Load(\"" + AnimationFile + "\")", "about:blank", 1);
                             // The page now holds the file without the loop mode, so the next play
                             // loads it again with its own.
