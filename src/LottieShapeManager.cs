@@ -53,11 +53,10 @@ namespace DalviTra
         #region 右键菜单
         public List<MultiRightMenuModel> GetMenuList(IShapeBaseVM vm)
         {
-            List<MultiRightMenuModel> rightMenus = new List<MultiRightMenuModel>()
+            return new List<MultiRightMenuModel>()
             {
                 MultiRightMenuModel.LottieReplace
             };
-            return rightMenus;
         }
 
         public void ExcuteMenu(IShapeBaseVM vm, RightMenuType type)
@@ -74,15 +73,14 @@ namespace DalviTra
         {
             if (vm == null)
                 return;
-            var shapeType = vm.ShapeType;
-            switch (shapeType)
+            switch (vm.ShapeType)
             {
                 case ShapeType.Lottie:
                     {
                         // A null or empty path means the user picked nothing; the shape is left
                         // untouched and no edit action is recorded.
-                        string _file = FileManager.ImportFileByType(FileManager.LocalFileType.LOCAL_FILE_TYPE_LOTTIE, false);
-                        if (_file == null || _file.Equals(""))
+                        string file = FileManager.ImportFileByType(FileManager.LocalFileType.LOCAL_FILE_TYPE_LOTTIE, false);
+                        if (file == null || file.Equals(""))
                         {
                             return;
                         }
@@ -93,7 +91,7 @@ namespace DalviTra
                             // The file is copied into the presentation first, so media holds the
                             // copied name; if the copy throws, media keeps its old value and the
                             // failure message is shown.
-                            vm.Shape.media = FileManager.CopyFileToPresentation(_file);
+                            vm.Shape.media = FileManager.CopyFileToPresentation(file);
                             LoadingManager.HideDelay("动画替换成功");
                             // Runs only after a successful copy, so the view reloads with the new
                             // file.
